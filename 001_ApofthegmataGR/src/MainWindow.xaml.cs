@@ -33,7 +33,7 @@ namespace ApofthegmataGR
 
             // The temp copy lives beside the images and id list under LocalApplicationData;
             // ReadDataBase and the hourly tick both delete it by this path.
-            dbTempPath = localAppDataPath + @"\Soult\Eco\Resources\TEMP.db";
+            dbTempPath = localAppDataPath + @"\Lornevel\Eco\Resources\TEMP.db";
             // This must run before waitForAchoise and CheckIfPathIsCorrect. GetIntValue casts the
             // stored "id" straight to int, so reading it before it exists would throw.
             RegistrySettings.CreateSettings();
@@ -74,7 +74,7 @@ namespace ApofthegmataGR
         void CreateTeMpDirectory()
         {
             string localAppPath = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData);
-            string path = localAppPath + @"\Soult\Eco\Resources";
+            string path = localAppPath + @"\Lornevel\Eco\Resources";
             if (!Directory.Exists(path))
             {
                 Directory.CreateDirectory(path);
@@ -229,7 +229,7 @@ namespace ApofthegmataGR
         private void mntCopyImage_Click(object sender, RoutedEventArgs e)
         {
             string mypictiure = Environment.GetFolderPath(Environment.SpecialFolder.DesktopDirectory);
-            string sourceFile = localAppDataPath + @"\Soult\Eco\Resources\background.png";
+            string sourceFile = localAppDataPath + @"\Lornevel\Eco\Resources\background.png";
             try
             {
                 // File.Copy without overwrite raises IOException when the desktop file already
@@ -271,7 +271,7 @@ namespace ApofthegmataGR
             try
             {
                 string localAppPath = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData);
-                string pathtoIdslist = localAppPath + @"\Soult\Eco\Resources\IdsList.txt";
+                string pathtoIdslist = localAppPath + @"\Lornevel\Eco\Resources\IdsList.txt";
                 CreateIdsFile(pathtoIdslist);
                 Random random = new();
                 int id = 0;
@@ -364,7 +364,7 @@ namespace ApofthegmataGR
                 if (RegistrySettings.SetIntValue("id", randomText()) == -1)
                 {
                     string localAppPath = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData);
-                    using (StreamWriter writer = new(localAppPath + @"\Soult\Eco\Resources\IdsList.txt"))
+                    using (StreamWriter writer = new(localAppPath + @"\Lornevel\Eco\Resources\IdsList.txt"))
                     {
                         writer.Write(0.ToString() + ";");
                         writer.Dispose();
@@ -534,7 +534,7 @@ namespace ApofthegmataGR
         /// Paid status requires that the stored product_key decrypts to this machine's serial
         /// number plus the fixed suffix. A missing key or any mismatch adds the key menu item.
         /// </summary>
-        private void CheckIfIsTrial()
+        internal void CheckIfIsTrial()
         {
             try
             {
@@ -580,7 +580,7 @@ namespace ApofthegmataGR
             try
             {
                 string oldImagePath = RegistrySettings.GetStringValue("backgroundImagePath");
-                string origninalImage = localAppDataPath + @"\Soult\Eco\Resources\OriginalImage.jpg";
+                string origninalImage = localAppDataPath + @"\Lornevel\Eco\Resources\OriginalImage.jpg";
                 // OriginalImage.jpg is preferred. backgroundImagePath is the fallback, and both
                 // restores switch the daily change off so the restored picture is kept.
                 if (File.Exists(origninalImage))
@@ -641,7 +641,7 @@ namespace ApofthegmataGR
             int idOfPreviusAnousia = RegistrySettings.GetIntValue("id");
             if (idOfPreviusAnousia != 0)
             {
-                var pathtoIdslist = localAppDataPath + @"\Soult\Eco\Resources\IdsList.txt";
+                var pathtoIdslist = localAppDataPath + @"\Lornevel\Eco\Resources\IdsList.txt";
 
                 // Writing to a hidden file through StreamWriter can fail, so the attribute is
                 // cleared first and set again afterwards.
