@@ -135,14 +135,13 @@ namespace ApofthegmataGR
                     string fileName = System.IO.Path.GetFileName(NewImagePath);
                     string OldPicture = RegistrySettings.GetStringValue("SavedImage");
                     destinationPath = $@"{OriginalImagePath}\{fileName}";
-                    // File.Copy without overwrite throws if a file of that name is already in the
-                    // resources folder; the catch then skips every later save, including colour,
-                    // font, size and position.
-                    System.IO.File.Copy(NewImagePath, destinationPath);
+                    // A file of that name already in the resources folder is overwritten; a failed
+                    // copy still lands in the catch, which skips every later save.
+                    System.IO.File.Copy(NewImagePath, destinationPath, true);
                     RegistrySettings.SetStringValue("SavedImage", destinationPath);
                     // The previous copy is deleted only after the new one is copied and recorded,
-                    // so a failed copy never loses the old picture.
-                    if(System.IO.File.Exists(OldPicture))
+                    // so a failed copy never loses the old picture, and never when it is the new one.
+                    if(OldPicture != destinationPath && System.IO.File.Exists(OldPicture))
                     System.IO.File.Delete(OldPicture);
                 }
                 OriginalImagePath = localAppDataPath + "\\Lornevel\\Eco\\Resources";
@@ -178,7 +177,8 @@ namespace ApofthegmataGR
             setBackground.Show();
             // The message depends on whether a "Apofthegmata" value exists under the current
             // user's Run key.
-            if (Microsoft.Win32.Registry.CurrentUser.OpenSubKey(@"SOFTWARE\Microsoft\Windows\CurrentVersion\Run", true).GetValue("Apofthegmata") == null){
+            using RegistryKey runKey = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(@"SOFTWARE\Microsoft\Windows\CurrentVersion\Run", true);
+            if (runKey.GetValue("Apofthegmata") == null){
                           MessageBox.Show("Το φόντο άλλαξε με επιτυχία!\nΣημείωση:\nΗ Καθημερινή ανανέωση των αποφθεγμάτων είναι απενεργοποιημένη.", "Αποφθέγματα", MessageBoxButton.OK, MessageBoxImage.Information);
 
             }

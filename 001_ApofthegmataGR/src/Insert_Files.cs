@@ -45,8 +45,16 @@ namespace ApofthegmataGR
                             // The destination keeps the dropped file's name, taken from its last
                             // backslash onwards; AllDialogs lets the shell show progress and
                             // overwrite prompts.
-                            Microsoft.VisualBasic.FileIO.FileSystem.MoveFile(file, OutDirectory + (file.Substring(file.LastIndexOf('\\'))).Trim(), Microsoft.VisualBasic.FileIO.UIOption.AllDialogs);
-                            MessageBox.Show("Η βάση δεδομένων άλλαξε με επιτυχία!", "Αποφθέγματα", MessageBoxButton.YesNo, MessageBoxImage.Information);
+                            // Cancelling a shell dialog throws; the drop then ends here instead of in the tick.
+                            try
+                            {
+                                Microsoft.VisualBasic.FileIO.FileSystem.MoveFile(file, OutDirectory + (file.Substring(file.LastIndexOf('\\'))).Trim(), Microsoft.VisualBasic.FileIO.UIOption.AllDialogs);
+                            }
+                            catch (OperationCanceledException)
+                            {
+                                return;
+                            }
+                            MessageBox.Show("Η βάση δεδομένων άλλαξε με επιτυχία!", "Αποφθέγματα", MessageBoxButton.OK, MessageBoxImage.Information);
                              
                         }
                     }

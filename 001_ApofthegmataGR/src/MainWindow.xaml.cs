@@ -208,12 +208,12 @@ namespace ApofthegmataGR
             if (rkApp.GetValue(ValueName) == null)
             {
                 rkApp.SetValue(ValueName, AppPath());
-                mnt.Header = "Να αλλάζει το απόφθεγμα κάθε μέρα";
+                mnt.Header = "Να μην αλλάζει το απόφθεγμα";
             }
             else
             {
                 rkApp.DeleteValue(ValueName, false);
-                mnt.Header = "Να μην αλλάζει το απόφθεγμα";
+                mnt.Header = "Να αλλάζει το απόφθεγμα κάθε μέρα";
             }
         }
 
@@ -364,11 +364,15 @@ namespace ApofthegmataGR
                 if (RegistrySettings.SetIntValue("id", randomText()) == -1)
                 {
                     string localAppPath = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData);
+                    // Truncating a hidden file fails, so the attribute is cleared first and set
+                    // again afterwards, as in mntRestoreTexts_Click.
+                    File.SetAttributes(localAppPath + @"\Lornevel\Eco\Resources\IdsList.txt", FileAttributes.Normal);
                     using (StreamWriter writer = new(localAppPath + @"\Lornevel\Eco\Resources\IdsList.txt"))
                     {
                         writer.Write(0.ToString() + ";");
                         writer.Dispose();
                     }
+                    File.SetAttributes(localAppPath + @"\Lornevel\Eco\Resources\IdsList.txt", FileAttributes.Hidden);
                     // After a reset, the list holds only "0;", so this draw succeeds unless the
                     // table is empty.
                     RegistrySettings.SetIntValue("id", randomText());

@@ -102,7 +102,8 @@ namespace ApofthegmataGR
 
         private void imgDefaultBackground_MouseLeftButtonDown(object sender, MouseButtonEventArgs e)
         {
-            // The default choice leaves the stored path unchanged.
+            // An empty stored path makes SetBackground use the default picture.
+            RegistrySettings.SetStringValue("backgroundImagePath", "");
             choise = true;
             this.Close();
         }

@@ -110,7 +110,8 @@ namespace Uninstaller
 
                 if (File.Exists(imagePath))
                 {
-                    Wallpaper.Set(imagePath, Wallpaper.Style.Stretched);
+                    // A failed set lands in the catch below, which shows the error.
+                    if (!Wallpaper.Set(imagePath, Wallpaper.Style.Stretched)) throw new IOException();
                     image = new BitmapImage(new Uri("pack://application:,,,/ok.png"));
                     imgRestoreImage.Source = image;
                     txtPlaisio.Text = "ΕΠΑΝΑΦΟΡΑ ΦΩΤΟΓΡΑΦΙΑΣ";
@@ -120,7 +121,7 @@ namespace Uninstaller
                 {
                     // Fallback is the path stored under backgroundImagePath, read here before
                     // Deletesettings removes the key at tick 7.
-                    Wallpaper.Set(path2, Wallpaper.Style.Stretched);
+                    if (!Wallpaper.Set(path2, Wallpaper.Style.Stretched)) throw new IOException();
                     image = new BitmapImage(new Uri("pack://application:,,,/ok.png"));
                     imgRestoreImage.Source = image;
                     txtPlaisio.Text = "ΕΠΑΝΑΦΟΡΑ ΦΩΤΟΓΡΑΦΙΑΣ";
@@ -175,16 +176,14 @@ namespace Uninstaller
             if (Directory.Exists(path1D))
             {
                 try {
-                    // Only IOException is caught here. An UnauthorizedAccessException passes out
-                    // of Dispatcher.Invoke to the catch in Tm_Elapsed, leaving the previous text
-                    // and no status icon.
+                    // Any failure, access denied included, shows the error text and icon.
                     Directory.Delete(path1D, recursive: true);
                     image = new BitmapImage(new Uri("pack://application:,,,/ok.png"));
                     imgDeleteFiles.Source = image;
                     txtPlaisio.Text = "ΔΙΑΓΡΑΦΗ ΑΡΧΕΙΩΝ";
                     return "Τα αρχεία διαγραφήκαν με επιτυχία.";
                 }
-                catch (IOException ) {
+                catch (Exception ) {
                     image = new BitmapImage(new Uri("pack://application:,,,/error.png"));
                     imgDeleteFiles.Source = image;
                     txtPlaisio.Text = "ΔΙΑΓΡΑΦΗ ΑΡΧΕΙΩΝ";
@@ -301,16 +300,17 @@ namespace Uninstaller
         {
             try {
                 // Elapsed runs on a thread-pool thread, so counter is bumped here and every UI
-                // change goes through Dispatcher.Invoke. With the 1000 ms interval, tick N comes
-                // about N seconds after Start, counting only time the timer ran.
-                counter++;
+                // change goes through Dispatcher.Invoke. Each tick keeps its own number, so a tick
+                // that waits for a busy UI thread still runs its step. With the 1000 ms interval,
+                // tick N comes about N seconds after Start, counting only time the timer ran.
+                int tick = System.Threading.Interlocked.Increment(ref counter);
                 Dispatcher.Invoke(() =>
                 {
                     // The order matters. The app is stopped first, the wallpaper is restored at
                     // tick 4 while the settings key and OriginalImage.jpg still exist, settings go
                     // at tick 7 and the data folder only at tick 11. The ticks in between leave
                     // the last result on screen.
-                    switch (counter)
+                    switch (tick)
                     {
                         case 1:
                             txtInfo.Text = this.KillAPofthegmata();

@@ -43,8 +43,7 @@ namespace Uninstaller
                 // Image.FromFile keeps the source file locked until the image is disposed, which
                 // the overload below always does, so the file can be deleted afterwards. Any
                 // failure, including a missing file, makes this return false.
-                Set(Image.FromFile(System.IO.Path.GetFullPath(filePath)), style);
-                bRetVal = true;
+                bRetVal = Set(Image.FromFile(System.IO.Path.GetFullPath(filePath)), style);
             }
             catch
             {
@@ -66,7 +65,7 @@ namespace Uninstaller
                 image.Save(path, ImageFormat.Bmp);
 
                 //retrieve the registry for the user
-                RegistryKey key = Registry.CurrentUser.OpenSubKey("Control Panel\\Desktop", true);
+                using RegistryKey key = Registry.CurrentUser.OpenSubKey("Control Panel\\Desktop", true);
 
                 //Writes the style for the wallpaper
                 switch (style)
