@@ -364,15 +364,16 @@ namespace ApofthegmataGR
                 if (RegistrySettings.SetIntValue("id", randomText()) == -1)
                 {
                     string localAppPath = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData);
+                    string pathtoIdslist = localAppPath + @"\Lornevel\Eco\Resources\IdsList.txt";
                     // Truncating a hidden file fails, so the attribute is cleared first and set
                     // again afterwards, as in mntRestoreTexts_Click.
-                    File.SetAttributes(localAppPath + @"\Lornevel\Eco\Resources\IdsList.txt", FileAttributes.Normal);
-                    using (StreamWriter writer = new(localAppPath + @"\Lornevel\Eco\Resources\IdsList.txt"))
+                    File.SetAttributes(pathtoIdslist, FileAttributes.Normal);
+                    using (StreamWriter writer = new(pathtoIdslist))
                     {
                         writer.Write(0.ToString() + ";");
                         writer.Dispose();
                     }
-                    File.SetAttributes(localAppPath + @"\Lornevel\Eco\Resources\IdsList.txt", FileAttributes.Hidden);
+                    File.SetAttributes(pathtoIdslist, FileAttributes.Hidden);
                     // After a reset, the list holds only "0;", so this draw succeeds unless the
                     // table is empty.
                     RegistrySettings.SetIntValue("id", randomText());
