@@ -23,7 +23,7 @@ namespace ApofthegmataGR
         SQLiteConnection conn;
         string localAppDataPath = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData);
         string dbTempPath = "";
-        string AppPath1 = AppDomain.CurrentDomain.BaseDirectory + @"\data.db";
+        string dbPath = AppDomain.CurrentDomain.BaseDirectory + @"\data.db";
         private System.Windows.Threading.DispatcherTimer UpDateTimer;
         readonly System.Windows.Forms.NotifyIcon notifier = new();
         MenuItem mnt;
@@ -39,7 +39,7 @@ namespace ApofthegmataGR
             RegistrySettings.CreateSettings();
             // The resource folder must exist before ReadDataBase copies TEMP.db into it and before
             // randomText writes IdsList.txt there.
-            CreateTeMpDirectory();
+            CreateTempDirectory();
             InitializeComponent();
             CheckIfPathIsCorrect();
             // A stored id of 0 means no aphorism has been picked yet, so the welcome dialog shows
@@ -71,7 +71,7 @@ namespace ApofthegmataGR
 
             }
         }
-        void CreateTeMpDirectory()
+        void CreateTempDirectory()
         {
             string localAppPath = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData);
             string path = localAppPath + @"\Lornevel\Eco\Resources";
@@ -228,19 +228,19 @@ namespace ApofthegmataGR
 
         private void mntCopyImage_Click(object sender, RoutedEventArgs e)
         {
-            string mypictiure = Environment.GetFolderPath(Environment.SpecialFolder.DesktopDirectory);
+            string desktopPath = Environment.GetFolderPath(Environment.SpecialFolder.DesktopDirectory);
             string sourceFile = localAppDataPath + @"\Lornevel\Eco\Resources\background.png";
             try
             {
                 // File.Copy without overwrite raises IOException when the desktop file already
                 // exists. The filters below tell that case apart from a missing source.
-                File.Copy(sourceFile, mypictiure + @"\Apofthegmata_Image.png");
+                File.Copy(sourceFile, desktopPath + @"\Apofthegmata_Image.png");
             }
             catch (System.IO.FileNotFoundException) when (!File.Exists(sourceFile))
             {
                 MessageBox.Show("Η φωτογραφία έχει διαγραφεί ή μετακινηθεί.", "Αποφθέγματα", MessageBoxButton.OK, MessageBoxImage.Error);
             }
-            catch (IOException) when (System.IO.File.Exists(mypictiure + @"\\Apofthegmata_Image.png"))
+            catch (IOException) when (System.IO.File.Exists(desktopPath + @"\\Apofthegmata_Image.png"))
             {
                 MessageBox.Show("Υπάρχει ήδη ένα αρχείο με το ίδιο όνομα.", "Αποφθέγματα", MessageBoxButton.OK, MessageBoxImage.Error);
             }
@@ -347,7 +347,7 @@ namespace ApofthegmataGR
                 {
                     File.Delete(dbTempPath);
                 }
-                File.Copy(AppPath1, dbTempPath);
+                File.Copy(dbPath, dbTempPath);
 
                 // first decrypt the database
                 EncryptDatabase.decryptDataBase(dbTempPath);
