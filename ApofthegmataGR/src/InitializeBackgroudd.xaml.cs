@@ -157,11 +157,11 @@ namespace ApofthegmataGR
                     RegistrySettings.SetStringValue("TextArial", tempArial);
                 }
 
-                RegistrySettings.SetDoubleValue("TextSize",Convert.ToDouble(sliderFontSize.Value));
+                RegistrySettings.SetDoubleValue("TextSize",sliderFontSize.Value);
                 // The saved position is the canvas offset, in the same units getValues restores
                 // with Canvas.SetLeft and SetTop.
-                RegistrySettings.SetDoubleValue("TextLeft", Convert.ToDouble(Canvas.GetLeft(txtInfo)));
-                RegistrySettings.SetDoubleValue("TextTop", Convert.ToDouble(Canvas.GetTop(txtInfo)));
+                RegistrySettings.SetDoubleValue("TextLeft", Canvas.GetLeft(txtInfo));
+                RegistrySettings.SetDoubleValue("TextTop", Canvas.GetTop(txtInfo));
             }
             catch (Exception )
             {

@@ -357,8 +357,7 @@ namespace ApofthegmataGR
 
 
                 SQLiteCommand cmd = new("SELECT COUNT(*) FROM apofthegmata", myconnection);
-                int counter = Convert.ToInt32(cmd.ExecuteScalar());
-                numperOfRecords = counter;
+                numperOfRecords = Convert.ToInt32(cmd.ExecuteScalar());
 
                 // bgazei ena random id kai to grafei sto listidsDb
                 if (RegistrySettings.SetIntValue("id", randomText()) == -1)
@@ -467,9 +466,7 @@ namespace ApofthegmataGR
         {
             try
             {
-                string myExePath;
-                myExePath = Environment.ProcessPath;
-                return myExePath;
+                return Environment.ProcessPath;
             }
             catch (Exception)
             {
