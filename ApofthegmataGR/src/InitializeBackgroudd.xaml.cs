@@ -27,7 +27,7 @@ namespace ApofthegmataGR
         UIElement _originalElement;
         SimpleCircleAdorner _overlayElement;
         private readonly string localAppDataPath = System.Environment.GetFolderPath(System.Environment.SpecialFolder.LocalApplicationData);
-        private string OriginalImagePath = "";
+        private string ResourcesPath = "";
         private string previewspath = "";
         private string NewImagePath = "";
         private string destinationPath = "";
@@ -86,10 +86,10 @@ namespace ApofthegmataGR
         {
             try
             {
-                OriginalImagePath = localAppDataPath + "\\Lornevel\\Eco\\Resources";
+                ResourcesPath = localAppDataPath + "\\Lornevel\\Eco\\Resources";
                 if (RegistrySettings.GetStringValue("backgroundImagePath") == "")
                 {
-                    BitmapImage myImage = new BitmapImage(new Uri($@"{OriginalImagePath}\Apofthegmata.jpg", UriKind.RelativeOrAbsolute));
+                    BitmapImage myImage = new BitmapImage(new Uri($@"{ResourcesPath}\Apofthegmata.jpg", UriKind.RelativeOrAbsolute));
                     MyImage.ImageSource = myImage;
                 }
                 else
@@ -134,7 +134,7 @@ namespace ApofthegmataGR
                     RegistrySettings.SetStringValue("backgroundImagePath", NewImagePath);
                     string fileName = System.IO.Path.GetFileName(NewImagePath);
                     string OldPicture = RegistrySettings.GetStringValue("SavedImage");
-                    destinationPath = $@"{OriginalImagePath}\{fileName}";
+                    destinationPath = $@"{ResourcesPath}\{fileName}";
                     // A file of that name already in the resources folder is overwritten; a failed
                     // copy still lands in the catch, which skips every later save.
                     System.IO.File.Copy(NewImagePath, destinationPath, true);
@@ -144,7 +144,7 @@ namespace ApofthegmataGR
                     if(OldPicture != destinationPath && System.IO.File.Exists(OldPicture))
                     System.IO.File.Delete(OldPicture);
                 }
-                OriginalImagePath = localAppDataPath + "\\Lornevel\\Eco\\Resources";
+                ResourcesPath = localAppDataPath + "\\Lornevel\\Eco\\Resources";
           
                 // tempcolor and tempArial stay empty until the user changes them, so untouched
                 // settings are not overwritten.

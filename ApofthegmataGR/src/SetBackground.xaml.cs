@@ -13,7 +13,7 @@ namespace ApofthegmataGR
     public partial class SetBackground : Window
     {
         string localAppDataPath = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData);
-        string OriginalImagePath = "";
+        string ResourcesPath = "";
         string ImagePath = "";
         /// <summary>
         /// The render target treats these as pixel sizes at 96 DPI, so the saved picture matches
@@ -35,9 +35,9 @@ namespace ApofthegmataGR
         {
             try
             {
-                OriginalImagePath = localAppDataPath + "\\Lornevel\\Eco\\Resources";
+                ResourcesPath = localAppDataPath + "\\Lornevel\\Eco\\Resources";
 
-                ImagePath = OriginalImagePath + "\\background.png";
+                ImagePath = ResourcesPath + "\\background.png";
 
                 BitmapImage myBitmapImage = new BitmapImage();
 
@@ -50,7 +50,7 @@ namespace ApofthegmataGR
                 // An empty stored path selects the bundled default picture.
                 if (RegistrySettings.GetStringValue("backgroundImagePath") == "")
                 {
-                    myBitmapImage.UriSource = new Uri(OriginalImagePath + "\\Apofthegmata.jpg");
+                    myBitmapImage.UriSource = new Uri(ResourcesPath + "\\Apofthegmata.jpg");
                 }
                 else
                 {

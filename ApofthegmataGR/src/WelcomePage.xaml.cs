@@ -36,13 +36,13 @@ namespace ApofthegmataGR
             {
                 var localAppData = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData);
 
-                string OriginalImagePath = localAppData + "\\Lornevel\\Eco\\Resources";
+                string ResourcesPath = localAppData + "\\Lornevel\\Eco\\Resources";
 
                 // The bundled default is copied into local data once, and later runs keep the
                 // existing copy.
-                if(!File.Exists(OriginalImagePath + "\\Apofthegmata.jpg"))
+                if(!File.Exists(ResourcesPath + "\\Apofthegmata.jpg"))
                 {
-                    File.Copy(_pathh + "\\Resources\\Apofthegmata.jpg", OriginalImagePath + "\\Apofthegmata.jpg");
+                    File.Copy(_pathh + "\\Resources\\Apofthegmata.jpg", ResourcesPath + "\\Apofthegmata.jpg");
                 }
 
                 StringBuilder imagePath = new StringBuilder(260);
@@ -57,7 +57,7 @@ namespace ApofthegmataGR
                 // null.
                 if (!string.IsNullOrEmpty(wallpaperFilePath))
                 {
-                    TempImagePath = OriginalImagePath + "\\OriginalImage.jpg";
+                    TempImagePath = ResourcesPath + "\\OriginalImage.jpg";
 
                     // File.Copy does not overwrite, so any earlier copy is removed first.
                     if (File.Exists(TempImagePath))
@@ -74,10 +74,10 @@ namespace ApofthegmataGR
                     imgBackGround.Source = desktopBackground;
                 }
 
-                if (!string.IsNullOrEmpty(OriginalImagePath + "\\Apofthegmata.jpg"))
+                if (!string.IsNullOrEmpty(ResourcesPath + "\\Apofthegmata.jpg"))
                 {
 
-                    BitmapImage desktopBackground = new BitmapImage(new Uri(OriginalImagePath + "\\Apofthegmata.jpg"));
+                    BitmapImage desktopBackground = new BitmapImage(new Uri(ResourcesPath + "\\Apofthegmata.jpg"));
 
                     imgDefaultBackground.Source = desktopBackground;
                 }
