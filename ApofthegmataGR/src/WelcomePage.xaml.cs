@@ -13,7 +13,7 @@ namespace ApofthegmataGR
     public partial class WelcomePage : Window
     {
         private string wallpaperFilePath;
-        string _pathh = Path.GetDirectoryName(Process.GetCurrentProcess().MainModule.FileName);
+        string appDirectory = Path.GetDirectoryName(Process.GetCurrentProcess().MainModule.FileName);
         string TempImagePath;
         /// <summary>
         /// Only a picture click sets this, and any other way of closing the window ends the
@@ -42,7 +42,7 @@ namespace ApofthegmataGR
                 // existing copy.
                 if(!File.Exists(ResourcesPath + "\\Apofthegmata.jpg"))
                 {
-                    File.Copy(_pathh + "\\Resources\\Apofthegmata.jpg", ResourcesPath + "\\Apofthegmata.jpg");
+                    File.Copy(appDirectory + "\\Resources\\Apofthegmata.jpg", ResourcesPath + "\\Apofthegmata.jpg");
                 }
 
                 StringBuilder imagePath = new StringBuilder(260);
