@@ -28,7 +28,7 @@ namespace ApofthegmataGR
         SimpleCircleAdorner _overlayElement;
         private readonly string localAppDataPath = System.Environment.GetFolderPath(System.Environment.SpecialFolder.LocalApplicationData);
         private string ResourcesPath = "";
-        private string previewspath = "";
+        private string previousImagePath = "";
         private string NewImagePath = "";
         private string destinationPath = "";
         private string tempcolor = "";
@@ -45,14 +45,14 @@ namespace ApofthegmataGR
         {
             // Escape is handled at window level so it can cancel a drag wherever focus sits;
             // cancelling drops the adorner offset and leaves the text where it was.
-            PreviewKeyDown += new System.Windows.Input.KeyEventHandler(window1_PreviewKeyDown);
+            PreviewKeyDown += new System.Windows.Input.KeyEventHandler(main_PreviewKeyDown);
         }
 
         private void main_Closing(object sender, System.ComponentModel.CancelEventArgs e)
         {
 
         }
-        void window1_PreviewKeyDown(object sender, KeyEventArgs e)
+        void main_PreviewKeyDown(object sender, KeyEventArgs e)
         {
             if (e.Key == Key.Escape)
             {
@@ -80,7 +80,7 @@ namespace ApofthegmataGR
             NewImagePath = openFileDialog.FileName;
             // Only the chosen path is recorded here; nothing is written or copied until Apply runs
             // setValues.
-            previewspath = RegistrySettings.GetStringValue("backgroundImagePath");
+            previousImagePath = RegistrySettings.GetStringValue("backgroundImagePath");
        }
         private void getValues()
         {
