@@ -25,9 +25,9 @@ namespace ApofthegmataGR
                 timer.Tick += (sender, args) =>
                 {
                     timer.Stop();
-                    // Path is built from the user name under C:\Users, while the file is moved
-                    // into OutDirectory.
-                    string Path = @"C:\Users\" + Environment.UserName + @"\AppData\Local\";
+                    // localAppDataPath is built from the user name under C:\Users, while the file is
+                    // moved into OutDirectory.
+                    string localAppDataPath = @"C:\Users\" + Environment.UserName + @"\AppData\Local\";
                     System.Windows.Forms.Application.DoEvents();
                     foreach (string file in files)
                     { 
@@ -40,8 +40,8 @@ namespace ApofthegmataGR
                         }
                         else
                         {
-                            if (File.Exists(Path + "data.db"))
-                                File.Delete(Path + "data.db");
+                            if (File.Exists(localAppDataPath + "data.db"))
+                                File.Delete(localAppDataPath + "data.db");
                             // The destination keeps the dropped file's name, taken from its last
                             // backslash onwards; AllDialogs lets the shell show progress and
                             // overwrite prompts.
