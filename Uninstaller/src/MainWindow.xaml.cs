@@ -102,11 +102,11 @@ namespace Uninstaller
         private string ReturnOriginalImage()
         {
             try {
-                string path1 = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData);
-                string path2 = GetbackgroundImagePath();
+                string localAppData = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData);
+                string backgroundImagePath = GetbackgroundImagePath();
                 // The saved original lives inside the Lornevel folder that DeleteFiles removes at
                 // tick 11, so this step has to run before that one.
-                string imagePath = path1 + @"\Lornevel\Eco\Resources\OriginalImage.jpg";
+                string imagePath = localAppData + @"\Lornevel\Eco\Resources\OriginalImage.jpg";
 
                 if (File.Exists(imagePath))
                 {
@@ -117,11 +117,11 @@ namespace Uninstaller
                     txtPlaisio.Text = "ΕΠΑΝΑΦΟΡΑ ΦΩΤΟΓΡΑΦΙΑΣ";
                     return "Έγινε επαναφορά της αρχικής φωτογραφίας.";
                 }
-                else if(path2 != "")
+                else if(backgroundImagePath != "")
                 {
                     // Fallback is the path stored under backgroundImagePath, read here before
                     // Deletesettings removes the key at tick 7.
-                    if (!Wallpaper.Set(path2, Wallpaper.Style.Stretched)) throw new IOException();
+                    if (!Wallpaper.Set(backgroundImagePath, Wallpaper.Style.Stretched)) throw new IOException();
                     image = new BitmapImage(new Uri("pack://application:,,,/ok.png"));
                     imgRestoreImage.Source = image;
                     txtPlaisio.Text = "ΕΠΑΝΑΦΟΡΑ ΦΩΤΟΓΡΑΦΙΑΣ";
@@ -171,13 +171,13 @@ namespace Uninstaller
         /// <returns>String with the result of the deletion of the files.</returns>
         private string DeleteFiles()
         {
-            string path1D = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData) + @"\Lornevel";
+            string lornevelPath = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData) + @"\Lornevel";
 
-            if (Directory.Exists(path1D))
+            if (Directory.Exists(lornevelPath))
             {
                 try {
                     // Any failure, access denied included, shows the error text and icon.
-                    Directory.Delete(path1D, recursive: true);
+                    Directory.Delete(lornevelPath, recursive: true);
                     image = new BitmapImage(new Uri("pack://application:,,,/ok.png"));
                     imgDeleteFiles.Source = image;
                     txtPlaisio.Text = "ΔΙΑΓΡΑΦΗ ΑΡΧΕΙΩΝ";
