@@ -27,7 +27,7 @@ namespace ApofthegmataGR
         private System.Windows.Threading.DispatcherTimer UpDateTimer;
         readonly System.Windows.Forms.NotifyIcon notifier = new();
         MenuItem mnt;
-        ContextMenu menuu;
+        ContextMenu notifierMenu;
         public MainWindow()
         {
 
@@ -154,11 +154,11 @@ namespace ApofthegmataGR
             {
                 if (e.Button == MouseButtons.Right)
                 {
-                    menuu = (ContextMenu)mainNotify.FindResource("NotifierContextMenu");
-                    menuu.IsOpen = true;
+                    notifierMenu = (ContextMenu)mainNotify.FindResource("NotifierContextMenu");
+                    notifierMenu.IsOpen = true;
                     // Index 1 is the autostart toggle, going by the menu order in MainWindow.xaml;
                     // reordering the XAML items breaks this cast.
-                    MenuItem menu = (MenuItem)menuu.Items[1];
+                    MenuItem menu = (MenuItem)notifierMenu.Items[1];
                     // The Run value doubles as the "change daily" switch, so the header reflects
                     // whether it exists.
                     if (rkApp.GetValue("Apofthegmata") != null)
@@ -595,9 +595,9 @@ namespace ApofthegmataGR
 
                         if (rkApp.GetValue("Apofthegmata") != null)
                         {
-                            // menuu is assigned only when the tray menu is opened by right click,
-                            // which is how this handler is reached.
-                            MenuItem menu = (MenuItem)menuu.Items[1];
+                            // notifierMenu is assigned only when the tray menu is opened by right
+                            // click, which is how this handler is reached.
+                            MenuItem menu = (MenuItem)notifierMenu.Items[1];
                             rkApp.DeleteValue("Apofthegmata", false);
                             menu.Header = "Να αλλάζει το απόφθεγμα κάθε μέρα";
                         }
@@ -614,7 +614,7 @@ namespace ApofthegmataGR
                         Wallpaper.Set(oldImagePath, Wallpaper.Style.Stretched);
                         if (rkApp.GetValue("Apofthegmata") != null)
                         {
-                            MenuItem menu = (MenuItem)menuu.Items[1];
+                            MenuItem menu = (MenuItem)notifierMenu.Items[1];
                             rkApp.DeleteValue("Apofthegmata", false);
                             menu.Header = "Να αλλάζει το απόφθεγμα κάθε μέρα";
                         }
